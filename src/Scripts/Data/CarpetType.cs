@@ -1,0 +1,5 @@
+public enum CarpetType
+{
+    None = -1,
+    Basic = 0,
+}
