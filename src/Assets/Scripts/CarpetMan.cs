@@ -17,6 +17,7 @@ public class CarpetMan : MonoBehaviour {
     [SerializeField]
     Sprite m_deactiveUiSprite = default;
 
+    [SerializeField]
     CarpetType m_carpetType = CarpetType.Basic;
 
     float m_rateOfFire = 1f;
