@@ -155,7 +155,12 @@ public static class Program
         return t_comp;
     }
 
-    static void Set(object p_obj, string p_field, object p_value) => p_obj.GetType().GetField(p_field, FIELDS).SetValue(p_obj, p_value);
+    // As in Unity, only a public or [SerializeField] field takes a value from the scene.
+    static void Set(object p_obj, string p_field, object p_value)
+    {
+        FieldInfo t_field = p_obj.GetType().GetField(p_field, FIELDS);
+        if (t_field.IsPublic || t_field.IsDefined(typeof(SerializeField))) t_field.SetValue(p_obj, p_value);
+    }
 
     static Sprite Art(string p_name, float p_width = 1f) => new Sprite { name = p_name, size = new Vector2(p_width, 1f) };
 
