@@ -100,13 +100,15 @@ public static class Program
         Add<CarpetBump>(t_bump, "m_rBodyChild", Add<Rigidbody2D>(Make("BumpChild", 0f, 0f, t_bump.transform)));
         Engine.Prefab(t_bump);
         KeyCode[] t_keys = { KeyCode.A, KeyCode.S, KeyCode.D };
+        Sprite t_activeUi = Art("ActiveUi"), t_deactiveUi = Art("DeactiveUi");
         for (int t_i = 0; t_i < 3; t_i++)
         {
-            GameObject t_man = Make("CarpetMan", 4f * t_i - 4f, -4f);
+            float t_x = 4f * t_i - 4f;
+            GameObject t_man = Make("CarpetMan", t_x, -4f);
             Add<CarpetMan>(t_man, "m_fireKey", t_keys[t_i], "m_carpetType", t_i == 2 ? CarpetType.P3 : CarpetType.Basic,
-                "m_carpetBumpPool", Add<CarpetBumpPool>(Make("CarpetBumpPool", 4f * t_i - 4f, -3f), "m_carpetBumpObj", t_bump),
-                "m_coolDownUi", Add<SpriteRenderer>(Make("CoolDownUi", 0f, -0.5f, t_man.transform), "sprite", Art("ActiveUi")),
-                "m_activeUiSprite", Art("ActiveUi"), "m_deactiveUiSprite", Art("DeactiveUi"));
+                "m_carpetBumpPool", Add<CarpetBumpPool>(Make("CarpetBumpPool", t_x, -3f), "m_carpetBumpObj", t_bump),
+                "m_coolDownUi", Add<SpriteRenderer>(Make("CoolDownUi", 0f, -0.5f, t_man.transform), "sprite", t_activeUi),
+                "m_activeUiSprite", t_activeUi, "m_deactiveUiSprite", t_deactiveUi);
         }
 
         GameObject t_carpet = Make("Carpet", 0f, 3f);
