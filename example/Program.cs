@@ -96,7 +96,7 @@ public static class Program
         GameObject t_bump = Make("CarpetBump");
         t_bump.tag = "CarpetBump";
         Add<Rigidbody2D>(t_bump);
-        Add<BoxCollider2D>(t_bump, "size", new Vector2(1f, 6f), "offset", new Vector2(0f, 3f));
+        Add<BoxCollider2D>(t_bump);
         Add<CarpetBump>(t_bump, "m_rBodyChild", Add<Rigidbody2D>(Make("BumpChild", 0f, 0f, t_bump.transform)));
         Engine.Prefab(t_bump);
         KeyCode[] t_keys = { KeyCode.A, KeyCode.S, KeyCode.D };

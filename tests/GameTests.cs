@@ -22,14 +22,21 @@ public class GameTests
         return m_out.ToString();
     }
 
-    // Runs frames, with p_key held down, until the condition holds.
-    static void Until(Func<bool> p_condition, KeyCode p_key = KeyCode.None)
+    // Runs frames, with the keys held down in turn, until the condition holds.
+    static void Until(Func<bool> p_condition, params KeyCode[] p_keys)
     {
         for (int t_frame = 0; !p_condition(); t_frame++)
         {
             Assert.True(t_frame < 40 * 60, "not within 40 s");
-            Engine.Frame(p_key);
+            Engine.Frame(p_keys.Length > 0 ? p_keys[t_frame % p_keys.Length] : KeyCode.None);
         }
+    }
+
+    // Presses p_key once the bump of the carpet at p_x, rising 5 a second from -3, will reach p_enemy's row as it walks there.
+    string FireAt(GameObject p_enemy, float p_speed, string p_key, float p_x)
+    {
+        Until(() => p_enemy.transform.position.x >= p_x - p_speed * (p_enemy.transform.position.y + 3f) / 5f);
+        return Do("key " + p_key);
     }
 
     bool Printed(string p_text) => m_out.ToString().Contains(p_text);
@@ -125,7 +132,7 @@ public class GameTests
         Program.Load("Level1Scene");
         SpriteRenderer[] t_coolDownUis = Active("CoolDownUi").Select(o => o.GetComponent<SpriteRenderer>()).ToArray();
         Assert.Equal("sound: ShootPress", Do("key A").Trim());
-        AssertAt(-4f, -3f, Assert.Single(Active("CarpetBump(Clone)")));
+        AssertAt(-4f, -2.92f, Assert.Single(Active("CarpetBump(Clone)")));
         Assert.Equal("DeactiveUi", t_coolDownUis[0].sprite.name);
         Assert.Equal("sound: ShootCancel", Do("key A").Trim());
         Assert.Single(Active("CarpetBump(Clone)"));
@@ -134,21 +141,22 @@ public class GameTests
         Do("wait 0.05");
         Assert.Equal("ActiveUi", t_coolDownUis[0].sprite.name);
 
-        Do("key D", "wait 1.9");
+        Do("key D");
+        AssertAt(4f, -2.92f, Active("CarpetBump(Clone)").Single(o => o.transform.position.x > 0f));
+        Do("wait 1.9");
         Assert.Equal("DeactiveUi", t_coolDownUis[2].sprite.name);
         Do("wait 0.1");
         Assert.Equal("ActiveUi", t_coolDownUis[2].sprite.name);
     }
 
     [Fact]
-    public void P3BumpRisesAndIsGoneAboveTheTop()
+    public void BumpsRiseAndAreGoneAboveTheTop()
     {
         Program.Load("Level1Scene");
-        Do("key D");
+        Do("key A");
         GameObject t_bump = Assert.Single(Active("CarpetBump(Clone)"));
-        AssertAt(4f, -2.92f, t_bump);
         Do("wait 1");
-        AssertAt(4f, 2.08f, t_bump);
+        AssertAt(-4f, 2.08f, t_bump);
         Until(() => !t_bump.activeSelf);
         Assert.InRange(t_bump.transform.position.y, 5.4f, 5.6f);
     }
@@ -158,9 +166,10 @@ public class GameTests
     {
         // A Plebby trips on one bump: the bump goes, the camera shakes, and the Plebby is gone 2 s later.
         Program.Load("Level1Scene");
-        Do("key A", "wait 3");
-        GameObject t_bump = Active("CarpetBump(Clone)").Single();
+        Do("wait 3");
         GameObject t_plebby = Active("Plebby(Clone)").Single();
+        FireAt(t_plebby, 2f, "A", -4f);
+        GameObject t_bump = Active("CarpetBump(Clone)").Single();
         Until(() => Printed("TripSound"));
         Assert.False(t_bump.activeSelf);
         Assert.NotEqual(0f, Active("Main Camera")[0].transform.localPosition.x);
@@ -170,13 +179,16 @@ public class GameTests
         Do("wait 0.1");
         Assert.False(t_plebby.activeSelf);
 
-        // The first Knighty takes three bumps at A, then trips on the fourth at S.
+        // The first Knighty, in row 1, takes two bumps at A and one at S, then trips on the second at S.
         Program.Load("Level4Scene");
-        Assert.Contains("HitSound", Do("key A", "wait 6.4"));
-        GameObject t_knighty = Active("Knighty(Clone)").OrderBy(o => o.transform.position.x).Last();
-        Assert.Equal(2, Do("key A", "wait 1", "key A", "wait 0.1").Split("HitSound").Length - 1);
+        Do("wait 3");
+        GameObject t_knighty = Active("Knighty(Clone)").Single();
+        Until(() => t_knighty.transform.position.x >= -5.7f);
+        Assert.Equal(2, Do("key A", "wait 1", "key A", "wait 1").Split("HitSound").Length - 1);
+        Until(() => t_knighty.transform.position.x >= -1.7f);
+        Assert.Contains("HitSound", Do("key S", "wait 1"));
         Assert.Equal("WalkTrig", t_knighty.GetComponent<Animator>().lastTrigger);
-        Assert.Contains("TripSound", Do("key S", "wait 2"));
+        Assert.Contains("TripSound", Do("key S", "wait 1"));
         Assert.Equal("DeathTrig", t_knighty.GetComponent<Animator>().lastTrigger);
 
         // A Flippy is pushed back 4 at each of its four hits, and trips after the last.
@@ -184,10 +196,11 @@ public class GameTests
         GameObject t_flippy = Active("Flippy(Clone)").Single();
         for (int t_hit = 0; t_hit < 4; t_hit++)
         {
-            Assert.DoesNotContain("TripSound", Do("key A"));
+            Assert.DoesNotContain("TripSound", FireAt(t_flippy, 3f, "A", -4f));
             Until(() => Printed("HitSound"));
+            float t_hitX = t_flippy.transform.position.x;
             Do("wait 0.5");
-            Assert.Equal(-9f, t_flippy.transform.position.x, 0.1f);
+            Assert.Equal(t_hitX - 4f, t_flippy.transform.position.x, 0.1f);
             Assert.Equal("RollTrig", t_flippy.GetComponent<Animator>().lastTrigger);
         }
         Assert.Contains("TripSound", Do("wait 0.5"));
@@ -199,19 +212,17 @@ public class GameTests
     {
         Program.Load("Level4Scene");
         Until(() => Shown("Flippy(Clone)"));
-        Do("key S");
-        Until(() => Printed("HitSound"));
-        Do("wait 0.3", "key A");
-        GameObject t_bump = Assert.Single(Active("CarpetBump(Clone)"));
-        Assert.DoesNotContain("HitSound", Do("wait 0.1"));
-        Assert.True(t_bump.activeSelf);
+        // S's bump hits the Flippy and pushes it back into A's column, where A's bump passes its row before it walks on.
+        FireAt(Active("Flippy(Clone)").Single(), 3f, "S", 0f);
+        Assert.Single(Do("wait 0.35", "key A", "wait 1.4").Split("HitSound").Skip(1));
+        Assert.Single(Active("CarpetBump(Clone)"));
     }
 
     [Fact]
     public void ClearingALevelShowsWinUi()
     {
         Program.Load("Level1Scene");
-        Until(() => LevelManager.Instance.IsGameOver, KeyCode.A);
+        Until(() => LevelManager.Instance.IsGameOver, KeyCode.A, KeyCode.S, KeyCode.D);
         Assert.Equal(3, Active("Heart").Length);
         Do("wait 3.4");
         Assert.False(Shown("WinUi"));

@@ -9,7 +9,7 @@ public class CarpetBump : MonoBehaviour {
     Rigidbody2D m_rBody = default;
     BoxCollider2D m_boxCol = default;
 
-    float m_moveSpeed = 0f;
+    float m_moveSpeed = 5f;
 
     Vector3 m_childStartPos = default;
 
