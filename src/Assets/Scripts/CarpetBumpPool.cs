@@ -24,10 +24,10 @@ public class CarpetBumpPool : MonoBehaviour {
         }
     }
 
-    public void SpawnObject(CarpetType m_carpetType) {
+    public void SpawnObject(CarpetType p_carpetType) {
         for (int index = 0; index < m_carpetBumps.Count; index++) {
             if (!m_carpetBumps[index].gameObject.activeSelf) {
-                m_carpetBumps[index].EnableBump(m_carpetType);
+                m_carpetBumps[index].EnableBump(p_carpetType);
                 break;
             }
         }
