@@ -124,7 +124,7 @@ public static class Program
         Add<SpriteRenderer>(t_enemy, "sprite", Art(p_name));
         Add<Animator>(t_enemy);
         Add<Rigidbody2D>(t_enemy);
-        Add<BoxCollider2D>(t_enemy, "size", new Vector2(1f, 1f));
+        Add<BoxCollider2D>(t_enemy);
         Add<AudioSource>(t_enemy);
         GameObject t_fx = Make("Fx", 0f, 0f, t_enemy.transform);
         Add<SpriteRenderer>(t_fx, "sprite", Art("Fx"));
