@@ -160,7 +160,7 @@ namespace UnityEngine
 
         static bool Overlap(BoxCollider2D p_a, BoxCollider2D p_b)
         {
-            Vector2 t_d = (Vector2)p_a.transform.position - (Vector2)p_b.transform.position;
+            Vector2 t_d = p_a.transform.position - p_b.transform.position;
             return Math.Abs(t_d.x) < (p_a.size.x + p_b.size.x) / 2f && Math.Abs(t_d.y) < (p_a.size.y + p_b.size.y) / 2f;
         }
     }
